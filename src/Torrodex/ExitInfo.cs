@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Torrodex
+{
+    public class ExitInfo
+    {
+        public int code;
+    }
+}
