@@ -46,11 +46,11 @@ public class KeyButton : UIBase
     {
         if (key == KeyCode.Backspace)
         {
-            SendEvent("Backspace");
+            SendEvent("Backspace", null);
         }
         else if (key == KeyCode.Escape)
         {
-            SendEvent("CloseKeyboard");
+            SendEvent("CloseKeyboard", null);
         }
         else
         {

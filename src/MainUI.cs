@@ -293,7 +293,7 @@ public class MainUI : UIBase
 
             SetUIStage(UIStage.VideoUI);
             VideoCtrl.Show(true);
-            VideoCtrl.Play(type, "http://stream.example/live/STREAM_ID/playlist.m3u8");
+            VideoCtrl.Play(type, "http://stream.example/live/STREAM_ID/playlist.m3u8", string.Empty);
             background.gameObject.SetActive(false);
             ThemeUI.gameObject.SetActive(false);
         }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Torrodex;
+using Develop;
 using UnityEngine.UI;
 using VRStandardAssets.Utils;
 using System.Collections.Generic;
