@@ -65,14 +65,24 @@ namespace UnityEngine
         /// <summary>Empties the scene and the engine's state, so a test starts from nothing.</summary>
         public static void Reset()
         {
+            foreach (GameObject g in roots.Select(t => t.gameObject).Concat(Resources.assets.Values.OfType<GameObject>()).ToList()) Forget(g);
             roots.Clear();
             destroyQueue.Clear();
             coroutines.Clear();
             quitRequested = false;
             HasQuit = false;
             Time.time = 0;
+            Input.BeginFrame();
+            Input.EndFrame();
             Resources.assets.Clear();
             DG.Tweening.DOTween.tweens.Clear();
+        }
+
+        static void Forget(GameObject g)
+        {
+            foreach (Transform child in g.transform.children) Forget(child.gameObject);
+            foreach (Component c in g.components) c.destroyed = true;
+            g.destroyed = true;
         }
 
         static void Send(string message, params object[] args)
