@@ -56,13 +56,12 @@ public class CourseInfo : UIBase
     }
 
     /// <summary>
-    /// Re-reads the current video into TransferStation through the last awakened CourseVideo. Its
-    /// VideoCount decides which entry is loaded.
+    /// Refreshes the teacher's videos; when they land, the clicked CourseVideo re-reads its entry
+    /// into TransferStation.
     /// </summary>
     void BtnTSure_OnClick()
     {
         MainUI.Instance.ReT();
-        CourseVideo.intance.GetData();
         tips.gameObject.SetActive(false);
     }
 
@@ -250,7 +249,7 @@ public class CourseInfo : UIBase
     }
 
     /// <summary>
-    /// The index comes from the last awakened CourseVideo, not from the data passed in.
+    /// The index comes from the clicked CourseVideo, not from the data passed in.
     /// </summary>
     public void SetVideoDetail(Teacherinfo data,Sprite sprite)
     {

@@ -27,7 +27,7 @@ public class CourseVideo : UIBase
     VideoInfo videoInfo;
     public int VideoCount;
     /// <summary>
-    /// Points at the most recently awakened list entry, not at the one clicked.
+    /// Points at the most recently awakened list entry until one is clicked, then at that one.
     /// </summary>
     public static CourseVideo intance;
 
@@ -67,6 +67,7 @@ public class CourseVideo : UIBase
     {
         // GetData has to run before the intro panel opens, because its play button reads what
         // GetData stores.
+        intance = this;
         GetData();
         MainUI.Instance.TeacherIntroUI.killVideoList();
         SetShow();

@@ -87,7 +87,7 @@ public class LoginCtrl : UIBase
             {
                 // Both requests start together; neither waits for the other.
                 StartCoroutine(HTTPManager.Login(AccountText,PasswordText));
-                StartCoroutine(HTTPManager.PersonIn(AccountText));
+                HTTPManager.Instance.StartCoroutine(HTTPManager.PersonIn(AccountText));
             }
             else
             {

@@ -280,6 +280,19 @@ public class MainUI : UIBase
         currentRows = num / 5 + (num % 5 > 0 ? 1 : 0);
         topRow = 1;
         bottomRow = 2;
+        GridLayoutGroup courseGridVi = CourseGridView.GetComponent<GridLayoutGroup>();
+        // More than eight courses go into two fixed rows that scroll sideways; fewer use
+        // four columns.
+        if (num > 8)
+        {
+            courseGridVi.constraint = GridLayoutGroup.Constraint.FixedRowCount;
+            courseGridVi.constraintCount = 2;
+        }
+        else
+        {
+            courseGridVi.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
+            courseGridVi.constraintCount = 4;
+        }
     }
 
 
@@ -303,19 +316,6 @@ public class MainUI : UIBase
             {
                 CollegeList dat = HTTPManager.AppInfos[type];
                 int count = dat.Count;
-                GridLayoutGroup courseGridVi = CourseGridView.GetComponent<GridLayoutGroup>();
-                // More than eight courses go into two fixed rows that scroll sideways; fewer use
-                // four columns.
-                if (count > 8)
-                {
-                    courseGridVi.constraint = GridLayoutGroup.Constraint.FixedRowCount;
-                    courseGridVi.constraintCount = 2;
-                }
-                else
-                {
-                    courseGridVi.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
-                    courseGridVi.constraintCount = 4;
-                }
                 for (int i = 0; i < count; i++)
                 {
                     // Maps type into 1..7 for the toggle index, e.g. 9 becomes 2 and 7 stays 7.

@@ -53,14 +53,15 @@ public class VRToggle : UIBase
         GetComponent<BoxCollider>().size = GetComponent<RectTransform>().sizeDelta;
         scale = GetComponent<RectTransform>().localScale;
 
-        // Collects every other toggle in the scene at wake time, so the group acts as one. Toggles
-        // created or woken later are missing from lists already built.
+        // Collects the sibling toggles at wake time, and joins their lists, so a group woken one by
+        // one still acts as one.
         VRToggle[] tgs = FindObjectsOfType<VRToggle>();
         foreach (var item in tgs)
         {
-            if (item != this)
+            if (item != this && item.transform.parent == transform.parent && !toggles.Contains(item))
             {
                 toggles.Add(item);
+                item.toggles.Add(this);
             }
         }
     }

@@ -16,6 +16,7 @@ public static class Program
     public static int Main(string[] args)
     {
         var device = new VRDevice();
+        Application.persistentDataPath = Path.GetFullPath("run-data");
         for (int i = 0; i < args.Length; i++)
         {
             string arg = args[i];
@@ -28,7 +29,6 @@ public static class Program
             else if (Enum.TryParse(arg, out VRDevice.VR_Mobile_DeviceType mobile)) device.m_Mobile_Type = mobile;
             else { Console.Error.WriteLine("unknown argument: " + arg); return 2; }
         }
-        if (Application.persistentDataPath.StartsWith(Path.GetTempPath())) Application.persistentDataPath = Path.GetFullPath("run-data");
         Directory.CreateDirectory(Application.persistentDataPath);
 
         var lines = new BlockingCollection<string>();
@@ -113,7 +113,7 @@ public static class Program
     static string Inspect(GameObject g)
     {
         RectTransform rect = (RectTransform)g.transform;
-        string text = g.name + ": scale " + rect.localScale + ", position " + rect.anchoredPosition + ", angles " + rect.localEulerAngles + "\n";
+        string text = Scene.Path(g) + ": scale " + rect.localScale + ", position " + rect.anchoredPosition + ", angles " + rect.localEulerAngles + "\n";
         foreach (Component c in g.transform.Cast<Transform>().Select(t => t.gameObject).Prepend(g).SelectMany(o => new Component[] {
             o.GetComponent<Graphic>(), o.GetComponent<Slider>(), o.GetComponent<InputField>(), o.GetComponent<MediaPlayerCtrl>(), o.GetComponent<GridLayoutGroup>() }))
         {

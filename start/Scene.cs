@@ -75,7 +75,7 @@ public static class Scene
         Set(reset, "worldUI", canvas);
         http.ToggleList = ui.ToggleList;
 
-        Add(Child(ui.ThemeUI, "AppInfo"), typeof(AppInfo)).GetComponent<AppInfo>().AccoutName.text = "未登录";
+        Add(Child(ui.transform, "AppInfo"), typeof(AppInfo)).GetComponent<AppInfo>().AccoutName.text = "未登录";
         Move(ui.Main, ui.CourseGridView, ui.BtnLeft, ui.BtnRight, ui.Reload, ui.MainLoading, ui.TeacherIntroUI, ui.VideoIntroUI);
         Move(ui.QuitUI.transform, ui.BtnCancel, ui.BtnQuit);
         ui.QuitUI.tip.text = "再按一次返回键退出";
@@ -107,6 +107,7 @@ public static class Scene
             controls.VideoSliderBG, controls.PlayerTime.transform, controls.TotalTime.transform, controls.SelectTime.transform, controls.BtnBack.transform,
             controls.VideoSliderBoxGroup, controls.VolumeSliderBoxGroup, controls.VideoTitle.transform, Get<Transform>(controls, "SelectionBar"));
         Move(controls.Loading, controls.LoadImage);
+        controls.LoadImage.gameObject.AddComponent<Image>().sprite = new Sprite { name = "LoadImage" };
         controls.BtnPlayAndPause.gameObject.AddComponent<VRInteractiveItem>();
         for (int i = 0; i < 100; i++) Add(Child(controls.VideoSliderBoxGroup, "SeekItem"), typeof(SeekItem));
         for (int i = 0; i < 10; i++)
@@ -169,13 +170,13 @@ public static class Scene
         Prefab("VideoItem", typeof(CourseVideo), g =>
         {
             var item = g.GetComponent<CourseVideo>();
-            foreach (Image badge in new[] { item.Free, item.Pay, item.IsPay }) badge.gameObject.SetActive(false);
+            foreach (Image badge in new[] { item.Free, item.Pay, item.IsPay }) Badge(badge);
         });
         Prefab("MyFollowList", typeof(MyFollowListem), null);
         Prefab("MyVideoItem", typeof(MyCollectionListem), g =>
         {
             var item = g.GetComponent<MyCollectionListem>();
-            foreach (Image badge in new[] { item.free, item.pay, item.ispay }) badge.gameObject.SetActive(false);
+            foreach (Image badge in new[] { item.free, item.pay, item.ispay }) Badge(badge);
         });
         Prefab("VRDeviceType/SvrCamera", null, g => Child(g.transform, "Head"));
         Prefab("VRDeviceType/GvrViewerMain", null, null);
@@ -190,6 +191,12 @@ public static class Scene
         Resources.Register(path, root);
         if (type != null) Add(root, type);
         finish?.Invoke(root);
+    }
+
+    static void Badge(Image badge)
+    {
+        badge.sprite = new Sprite { name = badge.name };
+        badge.gameObject.SetActive(false);
     }
 
     static void Colours(VRToggle toggle)
@@ -250,10 +257,17 @@ public static class Scene
 
     // The headset's gaze and the screen, as the host sees them.
 
-    /// <summary>The index-th active object of that name.</summary>
+    /// <summary>The index-th active object of that name, or of that path's end ("Player/BtnBack").</summary>
     public static GameObject Find(string name, int index = 0)
     {
-        return Engine.Live().Where(g => g.name == name).Skip(index).FirstOrDefault();
+        return Engine.Live().Where(g => ("/" + Path(g)).EndsWith("/" + name)).Skip(index).FirstOrDefault();
+    }
+
+    public static string Path(GameObject g)
+    {
+        string path = g.name;
+        for (Transform up = g.transform.parent; up != null; up = up.parent) path = up.name + "/" + path;
+        return path;
     }
 
     public static void Over(GameObject target)
@@ -270,7 +284,7 @@ public static class Scene
 
     public static void Click(GameObject target) { target.GetComponent<VRInteractiveItem>().Click(); }
 
-    /// <summary>The screen: the active panels, every active text, and the placeholder sprites of active images (icons; loaded pictures left out).</summary>
+    /// <summary>The screen: the active panels, every active text, the placeholder sprites of active images (icons; loaded pictures left out), what can be clicked.</summary>
     public static string Look()
     {
         var screen = new StringBuilder();
@@ -282,8 +296,11 @@ public static class Scene
             Transform up = g.transform.parent;
             if (Panels.Contains(g.name) && up != null && (up.name == "MainUI" || up.parent != null && up.parent.name == "MainUI")) screen.AppendLine("[" + g.name + "]");
             if (text != null && text.text.Trim().Length > 0) screen.AppendLine(path + ": " + text.text);
+            if (g.GetComponent<InputField>() != null) screen.AppendLine(path + ": " + g.GetComponent<InputField>().text);
             if (image != null && image.sprite != null && image.enabled && !image.sprite.name.StartsWith("http")) screen.AppendLine(path + ": [" + image.sprite.name + "]");
         }
-        return screen.ToString();
+        var clickable = Engine.Live().Where(g => g.GetComponent<VRInteractiveItem>() != null).GroupBy(g => g.name)
+            .Select(names => names.Key + (names.Count() > 1 ? "×" + names.Count() : ""));
+        return screen.AppendLine("clickable: " + string.Join(", ", clickable)).ToString();
     }
 }

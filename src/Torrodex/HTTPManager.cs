@@ -709,9 +709,9 @@ namespace Torrodex
 				if (www.error == null)
 				{
 					Teacherinfo data = JsonMapper.ToObject<Teacherinfo>(www.text.UnicodeDencode());
-					HTTPManager.data.Remove(data);
+					HTTPManager.data.Clear();
 					HTTPManager.data.Add(data);
-					
+					CourseVideo.intance.GetData();
 				}
 				else
 				{
