@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using Torrodex;
+using UnityEngine.UI;
 using UnityEngine;
 using Xunit;
 
@@ -13,19 +14,26 @@ using Xunit;
 /// each test starts from a new scene, new server data, new project statics and an empty data folder.</summary>
 public abstract class SceneTest : IDisposable
 {
-    static readonly int Port = FreePort();
+    protected static readonly int Port = FreePort();
     /// <summary>The project's static fields with their first values; a collection comes back new and empty.</summary>
     static readonly (FieldInfo field, object value)[] Statics = typeof(MainUI).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
         .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly)
         .Select(f => (f, f.GetValue(null))).ToArray();
     static LessonsServer server;
+    static readonly string Seed = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"));
     protected readonly string DataPath = Directory.CreateTempSubdirectory("vrlessons").FullName;
 
     protected SceneTest()
     {
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
-        server = new LessonsServer(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-        server.Start(Port);
+        // Requests that the last test left in flight land before the data is seeded again.
+        if (server == null)
+        {
+            server = new LessonsServer(Seed);
+            server.Start(Port);
+        }
+        Thread.Sleep(100);
+        server.Load(Seed);
         Engine.Reset();
         foreach (var (field, value) in Statics)
             field.SetValue(null, value is System.Collections.ICollection && !(value is Array) || value?.GetType().Namespace == "api" ? Activator.CreateInstance(value.GetType()) : value);
@@ -35,7 +43,9 @@ public abstract class SceneTest : IDisposable
         MediaPlayerCtrl.Length = 60000;
     }
 
-    public void Dispose() { server.Stop(); }
+    public void Dispose() { server.Start(Port); }
+
+    protected static LessonsServer Server { get { return server; } }
 
     static int FreePort()
     {
@@ -49,6 +59,7 @@ public abstract class SceneTest : IDisposable
     protected static void Start(VRDevice.Device device = VRDevice.Device.Window)
     {
         Scene.Load(new VRDevice { m_Device = device });
+        Until(() => HTTPManager.Instance.ToggleList.childCount == 3, 0);
     }
 
     /// <summary>Runs frames of 50 ms for that many seconds of game time.</summary>
@@ -57,32 +68,78 @@ public abstract class SceneTest : IDisposable
         for (float t = 0; t < seconds; t += 0.05f) Frame();
     }
 
-    /// <summary>Runs frames until the condition holds (the server answers in real time), failing after 10 s.</summary>
-    protected static void Until(Func<bool> done)
+    /// <summary>Runs frames of step seconds until the condition holds (the server answers in real time), failing after 10 s.</summary>
+    protected static void Until(Func<bool> done, float step = 0.05f)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
         while (!done())
         {
-            Assert.True(clock.Elapsed.TotalSeconds < 10, "timed out");
-            Frame();
+            Assert.True(clock.Elapsed.TotalSeconds < 10, "timed out\n" + Scene.Look());
+            Frame(step);
         }
     }
 
-    static void Frame()
+    static void Frame(float step = 0.05f)
     {
-        Engine.Frame(0.05f);
+        Engine.Frame(step);
         Thread.Sleep(2);
+    }
+
+    /// <summary>Starts on a desktop and waits for the first category's school names.</summary>
+    protected static void StartOnMain()
+    {
+        Start();
+        Until(() => Texts("CourseName").Length > 0 && Texts("CourseName").All(name => name.Length > 0 && name != "加载中···"));
+    }
+
+    /// <summary>Signs in through the account button, the keyboard and the login panel, then closes the keyboard and the profile.</summary>
+    protected static void SignIn(string phone, string password)
+    {
+        Click("AccountsBtn");
+        Click("Account");
+        foreach (char c in phone) Click(c.ToString());
+        Click("InputField");
+        foreach (char c in password) Click(c.ToString());
+        Click("LoginBtn");
+        Until(() => HTTPManager.isLogin && Texts("AccoutName")[0] != "未登录");
+        Click("Escape");
+        Click("Close");
+    }
+
+    /// <summary>Opens the teacher page of the first category's card and waits for its videos.</summary>
+    protected static void OpenTeacher(int card = 0)
+    {
+        Click("CourseItem(Clone)", card);
+        Until(() => Scene.Find("VideoItem(Clone)") != null);
+    }
+
+    /// <summary>Asks the server replacement directly, as the program would, for what it now holds.</summary>
+    protected static LitJson.JsonData Ask(string path)
+    {
+        var www = new WWW("http://app.vrlessons.example/index.php/" + path);
+        Until(() => www.isDone);
+        return LitJson.JsonMapper.ToObject(www.text);
+    }
+
+    protected static GameObject Find(string name, int index = 0)
+    {
+        GameObject target = Scene.Find(name, index);
+        Assert.True(target != null, "no active " + name);
+        return target;
     }
 
     protected static void Click(string name, int index = 0)
     {
-        GameObject target = Scene.Find(name, index);
-        Assert.True(target != null, "no active " + name);
-        Scene.Click(target);
+        Scene.Click(Find(name, index));
     }
 
     protected static string[] Texts(string name)
     {
-        return Engine.Live().Where(g => g.name == name).Select(g => g.GetComponent<UnityEngine.UI.Text>().text).ToArray();
+        return Engine.Live().Where(g => g.name == name).Select(g => g.GetComponent<Text>().text).ToArray();
+    }
+
+    protected static string Sprite(string name)
+    {
+        return Find(name).GetComponent<Image>().sprite.name;
     }
 }
