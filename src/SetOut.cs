@@ -27,7 +27,7 @@ public class SetOut : UIBase
     {
         // Confirming only starts the logout request; this dialog stays open until something else
         // hides it.
-        StartCoroutine(HTTPManager.ExitAccount(HTTPManager.playerInfo.user_id.ToString()));
+        StartCoroutine(HTTPManager.ExitAccount(HTTPManager.u_id.ToString()));
     }
 
     public override void Dispose()

@@ -42,7 +42,7 @@ public static class Scene
     {
         "VRCtrl.MainCamera", "VRCtrl.MainUI", "VRCtrl.Reset", "ResetCtrl.head", "ResetCtrl.worldUI", "ResetCtrl.mainScene",
         "HTTPManager.ToggleList", "LoginCtrl.ThemeUI", "LoginCtrl.ipf", "Player.MyFollowListItem", "Player.MyVideoListItem",
-        "VideoControl.mediaPlayerCtrl", "PlayerToggle.MyAttentionUI", "PlayerToggle.MyCollection", "PlayerToggle.MyTime", "PlayerToggle.SetUp",
+        "VideoControl.mediaPlayerCtrl", "CCKeyboardItem.title", "PlayerToggle.MyAttentionUI", "PlayerToggle.MyCollection", "PlayerToggle.MyTime", "PlayerToggle.SetUp",
     };
 
     /// <summary>The screen's panels: MainUI's fields that are panels or containers.</summary>
@@ -91,6 +91,7 @@ public static class Scene
         CourseInfo intro = ui.VideoIntroUI;
         Move(intro.Charging, intro.Btn_sure, intro.Btn_cancel);
         Move(intro.tips, intro.T_Text, intro.BtnTSure);
+        Label(intro.Charging, "付费视频，确定观看？");
         intro.Charging.gameObject.SetActive(false);
         intro.tips.gameObject.SetActive(false);
 
@@ -122,6 +123,8 @@ public static class Scene
         for (int i = 0; i < 11; i++) Add(Child(login.AccountList, "LoginText"), typeof(LoginText));
         login.ipf = login.InputField.gameObject.AddComponent<InputField>();
         login.ThemeUI = ui.ThemeUI;
+        login.bgTip.text = "输入手机APP帐号";
+        login.Placeholder.text = "输入手机App密码";
         foreach (KeyCode key in Enum.GetValues(typeof(KeyCode)).Cast<KeyCode>().Where(k => k != KeyCode.None && k != KeyCode.Space))
         {
             string name = key == KeyCode.Backspace || key == KeyCode.Escape ? key.ToString() : KeyButton.ASCIIToString((int)key);
@@ -146,8 +149,9 @@ public static class Scene
         Move(collection, player.MyVideoGridView, player.BtnCLeft, player.BtnCRight);
         Move(time, player.time.transform);
         Add(setUp.SetAboutWe.gameObject, typeof(AboutWe));
+        Label(setUp.SetAboutWe, "关于我们");
         setUp.SetAboutWe.gameObject.SetActive(false);
-        Add(Child(setUp.transform, "SetOut"), typeof(SetOut));
+        Label(Add(Child(setUp.transform, "SetOut"), typeof(SetOut)).transform, "确定退出登录？");
         Transform bar = Child(player.transform, "Tabs").transform;
         for (int i = 0; i < 4; i++)
         {
@@ -191,6 +195,11 @@ public static class Scene
         Resources.Register(path, root);
         if (type != null) Add(root, type);
         finish?.Invoke(root);
+    }
+
+    static void Label(Transform parent, string text)
+    {
+        Child(parent, "Label").AddComponent<Text>().text = text;
     }
 
     static void Badge(Image badge)

@@ -34,13 +34,19 @@ public abstract class SceneTest : IDisposable
         }
         Thread.Sleep(100);
         server.Load(Seed);
-        Engine.Reset();
-        foreach (var (field, value) in Statics)
-            field.SetValue(null, value is System.Collections.ICollection && !(value is Array) || value?.GetType().Namespace == "api" ? Activator.CreateInstance(value.GetType()) : value);
+        Forget();
         Application.persistentDataPath = DataPath;
         Application.platform = RuntimePlatform.LinuxPlayer;
         Application.version = "1.0";
         MediaPlayerCtrl.Length = 60000;
+    }
+
+    /// <summary>Empties the scene and sets the project's statics back, as a new start of the program finds them.</summary>
+    protected static void Forget()
+    {
+        Engine.Reset();
+        foreach (var (field, value) in Statics)
+            field.SetValue(null, value is System.Collections.ICollection && !(value is Array) || value?.GetType().Namespace == "api" ? Activator.CreateInstance(value.GetType()) : value);
     }
 
     public void Dispose() { server.Start(Port); }
