@@ -15,7 +15,7 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        var device = new VRDevice();
+        var device = new VRDevice { m_Mobile_Type = VRDevice.VR_Mobile_DeviceType.UNINSET };
         Application.persistentDataPath = Path.GetFullPath("run-data");
         for (int i = 0; i < args.Length; i++)
         {

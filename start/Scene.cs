@@ -71,6 +71,8 @@ public static class Scene
         vr.MainUI = ui;
         vr.Reset = reset;
         reset.ResetBtn.gameObject.SetActive(false);
+        reset.info.text = "点击重置视角";
+        Move(reset.ResetBtn.transform, reset.info);
         reset.mainScene = ui.MainScenes.transform;
         Set(reset, "worldUI", canvas);
         http.ToggleList = ui.ToggleList;
@@ -86,7 +88,8 @@ public static class Scene
 
         CityUI city = (CityUI)Add(ui.CityUI.gameObject, typeof(CityUI));
         Add(city.BtnCity.gameObject, typeof(BtnCity));
-        Child(city.transform, "IntroInfo (2)").SetActive(false);
+        Label(Child(city.transform, "IntroInfo (2)").transform, "城市简介");
+        city.transform.Find("IntroInfo (2)").gameObject.SetActive(false);
 
         CourseInfo intro = ui.VideoIntroUI;
         Move(intro.Charging, intro.Btn_sure, intro.Btn_cancel);
@@ -291,7 +294,11 @@ public static class Scene
         (target.GetComponent(typeof(IPointerExitHandler)) as IPointerExitHandler)?.OnPointerExit(new PointerEventData());
     }
 
-    public static void Click(GameObject target) { target.GetComponent<VRInteractiveItem>().Click(); }
+    public static void Click(GameObject target)
+    {
+        if (target.GetComponent<Button>() != null) target.GetComponent<Button>().onClick.Invoke();
+        else target.GetComponent<VRInteractiveItem>().Click();
+    }
 
     /// <summary>The screen: the active panels, every active text, the placeholder sprites of active images (icons; loaded pictures left out), what can be clicked.</summary>
     public static string Look()
@@ -308,7 +315,7 @@ public static class Scene
             if (g.GetComponent<InputField>() != null) screen.AppendLine(path + ": " + g.GetComponent<InputField>().text);
             if (image != null && image.sprite != null && image.enabled && !image.sprite.name.StartsWith("http")) screen.AppendLine(path + ": [" + image.sprite.name + "]");
         }
-        var clickable = Engine.Live().Where(g => g.GetComponent<VRInteractiveItem>() != null).GroupBy(g => g.name)
+        var clickable = Engine.Live().Where(g => g.GetComponent<VRInteractiveItem>() != null || g.GetComponent<Button>() != null).GroupBy(g => g.name)
             .Select(names => names.Key + (names.Count() > 1 ? "×" + names.Count() : ""));
         return screen.AppendLine("clickable: " + string.Join(", ", clickable)).ToString();
     }

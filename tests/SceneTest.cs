@@ -62,9 +62,10 @@ public abstract class SceneTest : IDisposable
         return port;
     }
 
-    protected static void Start(VRDevice.Device device = VRDevice.Device.Window)
+    protected static void Start(VRDevice.Device device = VRDevice.Device.Window, VRDevice.VR_AIO_DeviceType aio = VRDevice.VR_AIO_DeviceType.DEFAULT,
+        VRDevice.VR_Mobile_DeviceType mobile = VRDevice.VR_Mobile_DeviceType.UNINSET)
     {
-        Scene.Load(new VRDevice { m_Device = device });
+        Scene.Load(new VRDevice { m_Device = device, m_AIO_Type = aio, m_Mobile_Type = mobile });
         Until(() => HTTPManager.Instance.ToggleList.childCount == 3, 0);
     }
 
@@ -95,6 +96,11 @@ public abstract class SceneTest : IDisposable
     protected static void StartOnMain()
     {
         Start();
+        WaitForCards();
+    }
+
+    protected static void WaitForCards()
+    {
         Until(() => Texts("CourseName").Length > 0 && Texts("CourseName").All(name => name.Length > 0 && name != "加载中···"));
     }
 
@@ -125,6 +131,16 @@ public abstract class SceneTest : IDisposable
         var www = new WWW("http://app.vrlessons.example/index.php/" + path);
         Until(() => www.isDone);
         return LitJson.JsonMapper.ToObject(www.text);
+    }
+
+    /// <summary>What the program printed while the action ran.</summary>
+    protected static string Printed(Action action)
+    {
+        TextWriter old = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try { action(); } finally { Console.SetOut(old); }
+        return printed.ToString();
     }
 
     protected static GameObject Find(string name, int index = 0)
