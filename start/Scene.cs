@@ -128,7 +128,7 @@ public static class Scene
         login.ThemeUI = ui.ThemeUI;
         login.bgTip.text = "输入手机APP帐号";
         login.Placeholder.text = "输入手机App密码";
-        foreach (KeyCode key in Enum.GetValues(typeof(KeyCode)).Cast<KeyCode>().Where(k => k != KeyCode.None && k != KeyCode.Space))
+        foreach (KeyCode key in Enum.GetValues(typeof(KeyCode)).Cast<KeyCode>())
         {
             string name = key == KeyCode.Backspace || key == KeyCode.Escape ? key.ToString() : KeyButton.ASCIIToString((int)key);
             var button = (KeyButton)Add(Child(ui.Keyboard.Letter, name), typeof(KeyButton));

@@ -19,8 +19,6 @@ namespace UnityEngine
         /// <summary>True once Application.Quit has been handled: every behaviour got OnApplicationQuit.</summary>
         public static bool HasQuit { get; private set; }
 
-        public static IEnumerable<GameObject> Roots { get { return roots.Select(t => t.gameObject).ToList(); } }
-
         /// <summary>Active objects, depth first from the roots.</summary>
         public static IEnumerable<GameObject> Live()
         {

@@ -79,14 +79,9 @@ namespace VRStandardAssets.Utils
     public class VRInteractiveItem : MonoBehaviour
     {
         public event Action OnOver, OnOut, OnClick, OnDoubleClick, OnUp, OnDown;
-        public bool IsOver { get; private set; }
-
-        public void Over() { IsOver = true; OnOver?.Invoke(); }
-        public void Out() { IsOver = false; OnOut?.Invoke(); }
+        public void Over() { OnOver?.Invoke(); }
+        public void Out() { OnOut?.Invoke(); }
         public void Click() { OnClick?.Invoke(); }
-        public void DoubleClick() { OnDoubleClick?.Invoke(); }
-        public void Up() { OnUp?.Invoke(); }
-        public void Down() { OnDown?.Invoke(); }
     }
 }
 

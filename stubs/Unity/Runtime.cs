@@ -17,7 +17,7 @@ namespace UnityEngine
     /// <summary>Unity's key codes, with Unity's values (letters 97 to 122, digits 48 to 57).</summary>
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Escape = 27, Space = 32,
+        Backspace = 8, Escape = 27,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
     }
@@ -37,7 +37,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
     }
@@ -63,7 +62,7 @@ namespace UnityEngine
         public static void UnloadUnusedAssets() { }
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
