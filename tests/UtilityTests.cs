@@ -156,5 +156,6 @@ public class UtilityTests
         Assert.Same(added, root.GetScript<Loading>());
         Assert.Same(added, root.GetScript("Loading"));
         Assert.Same(Singleton.GetInstance<EventManager>(), Singleton.GetInstance<EventManager>());
+        Assert.Contains("LoadScene Loading", Captured(() => SceneCtrl.LoadScene(SceneNames.Loading)));
     }
 }
