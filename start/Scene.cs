@@ -257,15 +257,14 @@ public static class Scene
         foreach (Component child in children) child.transform.parent = parent;
     }
 
-    static void Set(object target, string field, object value)
+    static FieldInfo Field(object target, string field)
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
     }
 
-    static T Get<T>(object target, string field)
-    {
-        return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-    }
+    static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
+
+    static T Get<T>(object target, string field) { return (T)Field(target, field).GetValue(target); }
 
     // The headset's gaze and the screen, as the host sees them.
 
@@ -306,10 +305,10 @@ public static class Scene
         var screen = new StringBuilder();
         foreach (GameObject g in Engine.Live())
         {
-            string path = (g.transform.parent != null ? g.transform.parent.name + "/" : "") + g.name;
+            Transform up = g.transform.parent;
+            string path = (up != null ? up.name + "/" : "") + g.name;
             Text text = g.GetComponent<Text>();
             Image image = g.GetComponent<Image>();
-            Transform up = g.transform.parent;
             if (Panels.Contains(g.name) && up != null && (up.name == "MainUI" || up.parent != null && up.parent.name == "MainUI")) screen.AppendLine("[" + g.name + "]");
             if (text != null && text.text.Trim().Length > 0) screen.AppendLine(path + ": " + text.text);
             if (g.GetComponent<InputField>() != null) screen.AppendLine(path + ": " + g.GetComponent<InputField>().text);

@@ -8,7 +8,6 @@ using Xunit;
 /// <summary>J15 to J18 and J26: sign in, remembered sign-in, the profile page, sign-out, the saved token.</summary>
 public class AccountTests : SceneTest
 {
-    static string Message { get { return MainUI.Instance.Message.gameObject.activeSelf ? MainUI.Instance.Message.info.text : null; } }
     static string Slots { get { return string.Concat(MainUI.Instance.Login.AccountList.Cast<Transform>().Select(t => t.GetComponent<LoginText>().value.text)); } }
     string Token { get { return File.ReadAllText(Path.Combine(DataPath, "PlayerData.txt")).Trim(); } }
 
@@ -181,7 +180,7 @@ public class AccountTests : SceneTest
         Assert.Equal("0", Ask("Vr/Vip/vr_user?token=" + token)["type"].ToString());
 
         SignIn("13800000001", "123456");
-        Server.Load(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "seed.json")));
+        Server.Load(Seed);
         Click("AccountsBtn");
         Click("Tab3");
         Click("BtnExitSure");

@@ -20,18 +20,18 @@ public abstract class SceneTest : IDisposable
         .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly)
         .Select(f => (f, f.GetValue(null))).ToArray();
     static LessonsServer server;
-    static readonly string Seed = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"));
+    protected static readonly string Seed = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"));
     protected readonly string DataPath = Directory.CreateTempSubdirectory("vrlessons").FullName;
 
     protected SceneTest()
     {
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
-        // Requests that the last test left in flight land before the data is seeded again.
         if (server == null)
         {
             server = new LessonsServer(Seed);
             server.Start(Port);
         }
+        // Requests that the last test left in flight land before the data is seeded again.
         Thread.Sleep(100);
         server.Load(Seed);
         Forget();
@@ -52,6 +52,9 @@ public abstract class SceneTest : IDisposable
     public void Dispose() { server.Start(Port); }
 
     protected static LessonsServer Server { get { return server; } }
+
+    /// <summary>The message shown, or null when none is.</summary>
+    protected static string Message { get { return MainUI.Instance.Message.gameObject.activeSelf ? MainUI.Instance.Message.info.text : null; } }
 
     static int FreePort()
     {

@@ -8,7 +8,6 @@ using Xunit;
 public class VideoTests : SceneTest
 {
     static MediaPlayerCtrl Media { get { return VideoControl.Instance.mediaPlayerCtrl; } }
-    static string Message { get { return MainUI.Instance.Message.gameObject.activeSelf ? MainUI.Instance.Message.info.text : null; } }
 
     static void OpenVideo(int item)
     {

@@ -38,7 +38,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Input.BeginFrame();
-            var behaviours = Live().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            List<MonoBehaviour> behaviours = Behaviours();
             foreach (MonoBehaviour b in behaviours)
                 if (Running(b) && !b.started) { b.started = true; Call(b, "Start"); }
             foreach (MonoBehaviour b in behaviours)
@@ -83,9 +83,11 @@ namespace UnityEngine
             g.destroyed = true;
         }
 
+        static List<MonoBehaviour> Behaviours() { return Live().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList(); }
+
         static void Send(string message, params object[] args)
         {
-            foreach (MonoBehaviour b in Live().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour b in Behaviours())
                 if (b.awake) Call(b, message, args);
         }
 

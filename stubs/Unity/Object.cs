@@ -41,7 +41,7 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? ((Component)(object)original).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject copy = Engine.Clone(source.transform, map).gameObject;
-            foreach (var pair in map.ToList())
+            foreach (var pair in map)
                 if (pair.Key is Component) Engine.CopyFields(pair.Key, pair.Value, map);
             copy.name = source.name + "(Clone)";
             copy.transform.parent = parent;
