@@ -16,8 +16,8 @@ public class AppQuit : UIBase
     }
 
     /// <summary>
-    /// Alpha is reset to 1 on every show, so a repeated show starts fully visible even if an
-    /// earlier fade had begun.
+    /// Alpha is reset to 1 on every show and an earlier fade is stopped, so a repeated show starts
+    /// fully visible and fades once.
     /// </summary>
     public override void Show(bool isShow)
     {
@@ -33,6 +33,7 @@ public class AppQuit : UIBase
             color_tip.a = 1f;
             tip.color = color_tip;
 
+            StopAllCoroutines();
             StartCoroutine(DisPlay());
         }
     }

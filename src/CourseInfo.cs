@@ -147,10 +147,12 @@ public class CourseInfo : UIBase
     public override void Dispose()
     {
         base.Dispose();
-        // Only these three handlers are removed here.
         BtnPlay.OnClick -= OnClickBtnPlay;
         BtnBack.OnClick -= OnClickBtnBack;
         BtnCollection.OnClick -= OnClickBtnCollection;
+        Btn_sure.OnClick -= Btn_sure_OnClick;
+        Btn_cancel.OnClick -= Btn_cancel_OnClick;
+        BtnTSure.OnClick -= BtnTSure_OnClick;
     }
 
     public override void Show(bool isShow)

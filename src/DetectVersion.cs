@@ -73,9 +73,11 @@ public class DetectVersion : UIBase
             }
             else
             { 
-                www.Dispose();
                 Debug.LogError(www.error);
                 Debug.LogError("load fail!");
+                www.Dispose();
+                Show(false);
+                MainUI.Instance.GoToMain();
             }
         }
     }

@@ -52,10 +52,10 @@ public class EventManager
     {
         if (eventDict.ContainsKey(key))
         {
-            List<object> eventMsg = eventDict[key];
+            // A copy is dispatched, so handlers added to or removed from this key during dispatch
+            // take effect from the next pass.
+            List<object> eventMsg = new List<object>(eventDict[key]);
 
-            // The count is taken once, so handlers added to this key during dispatch are not
-            // called in this pass.
             int count = eventMsg.Count;
             for (int i = 0; i < count; i++)
             {

@@ -60,6 +60,9 @@ public class LoginCtrl : UIBase
         LoginBtn.OnClick -= OnClickLogin;
         CancelBtn.OnClick -= OnClickCancel;
         Account.OnClick -= OnClickShowKeyboard;
+        InputField.OnClick -= InputField_OnClick;
+        EventCtrl.RemoveEvent("GetKey", RefreshText);
+        EventCtrl.RemoveEvent("GetKey", Refreshext);
     }
 
     public override void Show(bool isShow)

@@ -140,8 +140,7 @@ public class MainUI : UIBase
     //退出程序;
     public void OnClickExitBtn()
     {
-        // First call shows the quit panel and re-enters, so one call both shows the panel and
-        // leaves VR.
+        // The first call shows the quit panel; a call while it is open leaves VR.
         if (Instance.QuitUI.gameObject.activeSelf)
         {
             Resources.UnloadUnusedAssets();//释放报错问题;
@@ -150,7 +149,6 @@ public class MainUI : UIBase
         else
         {
             Instance.QuitUI.Show(true);
-            OnClickExitBtn();
         }
     }
 
@@ -177,6 +175,7 @@ public class MainUI : UIBase
         BtnLeft.OnClick -= OnHideLeft;
         BtnRight.OnClick -= OnHideRight;
         Reload.OnClick -= ReloadData;
+        ExitBtn2.OnClick -= OnClickExitBtn;
 
         Resources.UnloadUnusedAssets();
         CollectClear.RubbishCollectClear();

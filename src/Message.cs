@@ -22,21 +22,20 @@ public class Message : UIBase
     }
 
     /// <summary>
-    /// Each show starts a one-second timer that hides the message again.
+    /// Each show stops the earlier timer and starts a one-second timer that hides the message again.
     /// </summary>
     public override void Show(bool isShow)
     {
         base.Show(isShow);
         if (isShow)
         {
+            StopAllCoroutines();
             StartCoroutine(show());
         }
     }
 
     IEnumerator show()
     {
-        // Overlapping shows each run their own timer, so an earlier one can hide a later message
-        // early.
         yield return new WaitForSeconds(1f);
 		Show(false);
     }

@@ -169,12 +169,11 @@ public class Player : UIBase
 
     public void ReshMyVideoList()
     {
-        // Destroyed objects stay in the list as destroyed references; the list itself is not
-        // cleared.
         foreach (GameObject obj in Videolist)
         {
             Destroy(obj);
         }
+        Videolist.Clear();
     }
     public void ReshMyFollowList()
     {
@@ -182,6 +181,7 @@ public class Player : UIBase
         {
             Destroy(obj);
         }
+        teacherlist.Clear();
     }
 
     /// <summary>
@@ -197,8 +197,8 @@ public class Player : UIBase
         int s = (int)time % 60;//秒
 
         string fen = "0:00";
-        // Minutes above 60 are clamped to "59:59"; exactly 60 still prints "60:ss".
-        if (m > 60)
+        // Minutes of 60 and above are clamped to "59:59".
+        if (m >= 60)
         {
             fen = "59:59";
         }

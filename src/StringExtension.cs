@@ -34,9 +34,7 @@ public static class StringExtension
     {
         // Use input string to calculate MD5 hash
         System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create();
-        // Non-ASCII characters become '?' before hashing, so inputs differing only in such
-        // characters hash alike.
-        byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(input);
+        byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
         byte[] hashBytes = md5.ComputeHash(inputBytes);
         // Convert the byte array to hexadecimal string
         StringBuilder sb = new System.Text.StringBuilder();

@@ -184,8 +184,13 @@ public class UIPool
             if (null != ui)
             {
                 ui.OnDisable();
+                GameObject.Destroy(ui.gameObject);
             }
             uiDictData.Remove(panelName);
+            while (uiStack.Contains(panelName))
+            {
+                uiStack.Remove(panelName);
+            }
         }
     }
 

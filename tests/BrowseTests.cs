@@ -17,6 +17,8 @@ public class BrowseTests : SceneTest
     [Fact]
     public void CategoriesSwitchColoursAndKeepTheirCardsAndLayout()
     {
+        // A school without a thumb still gets its name, and the cards after it load.
+        Server.Load(Seed.Replace("\"http://img.vrlessons.example/thumb/t201.png\"", "null"));
         StartOnMain();
         GameObject firstCard = Find("CourseItem(Clone)");
         Assert.Equal(GridLayoutGroup.Constraint.FixedRowCount, Grid.constraint);

@@ -21,6 +21,12 @@ public class DeviceTests : SceneTest
         Until(() => OnMain);
         Assert.False(MainUI.Instance.Download.gameObject.activeSelf);
         Assert.False(File.Exists(Path.Combine(DataPath, "vrlessons.apk")));
+
+        Forget();
+        Start(VRDevice.Device.VR_AIO);
+        Server.Stop();
+        Until(() => OnMain);
+        Assert.False(MainUI.Instance.Download.gameObject.activeSelf);
     }
 
     [Fact]
@@ -129,9 +135,9 @@ public class DeviceTests : SceneTest
         Click("ExitBtn");
         Assert.Contains("GoToMainActivity", Printed(() => Click("ExitBtn")));
         MainUI.Instance.QuitUI.Show(false);
-        string exit2 = Printed(() => Click("ExitBtn2"));
+        Assert.DoesNotContain("GoToMainActivity", Printed(() => Click("ExitBtn2")));
         Assert.True(MainUI.Instance.QuitUI.gameObject.activeSelf);
-        Assert.Contains("GoToMainActivity", exit2);
+        Assert.Contains("GoToMainActivity", Printed(() => Click("ExitBtn2")));
         Run(0.1f);
         Assert.False(Engine.HasQuit);
     }
@@ -219,11 +225,15 @@ public class DeviceTests : SceneTest
         Assert.True(other.gameObject.activeSelf);
         pool.CloseAllPanel();
         Assert.False(other.gameObject.activeSelf);
+        pool.OpenAndPushPanelAtTop("UI/Second");
+        pool.OpenAndPushPanelAtTop(UIPath.Player);
         pool.DisposePanel(UIPath.Player);
+        pool.CloseTopPanel();
+        Assert.False(other.gameObject.activeSelf);
         Assert.NotSame(first, pool.GetPanel(UIPath.Player));
         pool.DisposePanels();
         Run(0.05f);
-        Assert.True(other == null);
+        Assert.True(first == null && other == null);
     }
 
     [Fact]

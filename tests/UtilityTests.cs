@@ -63,6 +63,15 @@ public class UtilityTests
         string log = Captured(() => EventCtrl.SentEvent("Key", null));
         Assert.Contains("Event Key process failed", log);
         Assert.Equal(new[] { "second" }, got);
+
+        EventCtrl.ClearEvent();
+        Action<object> once = null;
+        once = o => { got.Add("once"); EventCtrl.RemoveEvent("Key", once); };
+        EventCtrl.RegisterAction("Key", once);
+        EventCtrl.RegisterAction("Key", o => got.Add("after"));
+        EventCtrl.SentEvent("Key", null);
+        EventCtrl.SentEvent("Key", null);
+        Assert.Equal(new[] { "second", "once", "after", "after" }, got);
         Assert.Throws<InvalidCastException>(() => new EventData("t", "s").GetData<int>());
     }
 

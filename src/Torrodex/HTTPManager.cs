@@ -261,7 +261,7 @@ namespace Torrodex
 		{
 			targetText.text = "加载中···";
 			isComplete = false;
-			string path = data.thumb;
+			string path = data.thumb ?? string.Empty;
            
 			int da = data.user_id;
             
@@ -520,7 +520,7 @@ namespace Torrodex
             
 			string passWord = PaasWord.Md5Sum();
             
-			string url = "http://app.vrlessons.example/index.php/Api/User/phone_login?" + "phone="+Account+"&password="+passWord;
+			string url = "http://app.vrlessons.example/index.php/Api/User/phone_login?" + "phone="+System.Uri.EscapeDataString(Account)+"&password="+passWord;
             
 			WWW www = new WWW(url);
             
@@ -828,7 +828,7 @@ namespace Torrodex
 		//获取个人账号信息
 		public static IEnumerator PersonIn(string Phone)
 		{
-			string url =  MainUrl+"index.php/Vr/Vlive/user_info?phone="+Phone; 
+			string url =  MainUrl+"index.php/Vr/Vlive/user_info?phone="+System.Uri.EscapeDataString(Phone); 
 			WWW www = new WWW(url);
 			yield return www;
 			if (www.isDone)
@@ -889,6 +889,7 @@ namespace Torrodex
 						MainUI.Instance.Message.Show(true);
 						MainUI.Instance.Message.SetMessage("登录过期，退出帐号！");
 						playerInfo = null;
+						HTTPManager.token = "0";
 						SaveToken();
 					}
 					else if (playerInfo.type == 1)

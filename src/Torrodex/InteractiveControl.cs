@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Torrodex
 {
-    public class VCharging : MonoSingleton<Collection>
+    public class VCharging : MonoSingleton<VCharging>
     {
         public int code;
     }
