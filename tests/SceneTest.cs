@@ -28,6 +28,8 @@ public abstract class SceneTest : IDisposable
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
         if (server == null)
         {
+            // The server shares this process, and its slow update download holds a pool thread: room for the program's reads.
+            ThreadPool.SetMinThreads(8, 8);
             server = new LessonsServer(Seed);
             server.Start(Port);
         }
