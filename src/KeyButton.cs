@@ -46,11 +46,11 @@ public class KeyButton : UIBase
     {
         if (key == KeyCode.Backspace)
         {
-            SendEvent("Backspace", null);
+            SendEvent(EvtType.Backspace, null);
         }
         else if (key == KeyCode.Escape)
         {
-            SendEvent("CloseKeyboard", null);
+            SendEvent(EvtType.CloseKeyboard, null);
         }
         else
         {
@@ -58,11 +58,11 @@ public class KeyButton : UIBase
             // if this key's caption was not refreshed.
             if (KeyboardCtrl.intance.isCap)
             {
-                SendEvent("Input", ASCIIToString((int)key).ToUpper());
+                SendEvent(EvtType.Input, ASCIIToString((int)key).ToUpper());
             }
             else
             {
-                SendEvent("Input", ASCIIToString((int)key).ToLower());
+                SendEvent(EvtType.Input, ASCIIToString((int)key).ToLower());
             }
           
         }

@@ -28,10 +28,10 @@ public class KeyboardCtrl : UIBase
 
         CapsLock.OnClick += CapsLock_OnClick;
 
-        RegisterEvent("Input", Input);
-        RegisterEvent("CloseKeyboard", CloseKeyboard);
-        RegisterEvent("Backspace",Backspace);
-        RegisterEvent("CurInput", CurInput);
+        RegisterEvent(EvtType.Input, Input);
+        RegisterEvent(EvtType.CloseKeyboard, CloseKeyboard);
+        RegisterEvent(EvtType.Backspace, Backspace);
+        RegisterEvent(EvtType.CurInput, CurInput);
     }
 
     private void CapsLock_OnClick()
@@ -64,10 +64,10 @@ public class KeyboardCtrl : UIBase
     public override void Dispose()
     {
         base.Dispose();
-        EventCtrl.RemoveEvent("Input", Input);
-        EventCtrl.RemoveEvent("CloseKeyboard", CloseKeyboard);
-        EventCtrl.RemoveEvent("Backspace", Backspace);
-        EventCtrl.RemoveEvent("CurInput", CurInput);
+        EventCtrl.RemoveEvent(EvtType.Input, Input);
+        EventCtrl.RemoveEvent(EvtType.CloseKeyboard, CloseKeyboard);
+        EventCtrl.RemoveEvent(EvtType.Backspace, Backspace);
+        EventCtrl.RemoveEvent(EvtType.CurInput, CurInput);
     }
 
     /// <summary>
@@ -96,7 +96,7 @@ public class KeyboardCtrl : UIBase
         string value = data.GetData<string>();
         text.Append(value);
         // Sends the whole buffer, not just the new character.
-        SendEvent("GetKey",text.ToString());
+        SendEvent(EvtType.GetKey, text.ToString());
 
     }
 
@@ -112,7 +112,7 @@ public class KeyboardCtrl : UIBase
         if (text.Length > 0)
         {
             text.Remove(text.Length - 1, 1);
-            SendEvent("GetKey", text.ToString());
+            SendEvent(EvtType.GetKey, text.ToString());
         }
 
     }

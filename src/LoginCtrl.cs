@@ -61,8 +61,8 @@ public class LoginCtrl : UIBase
         CancelBtn.OnClick -= OnClickCancel;
         Account.OnClick -= OnClickShowKeyboard;
         InputField.OnClick -= InputField_OnClick;
-        EventCtrl.RemoveEvent("GetKey", RefreshText);
-        EventCtrl.RemoveEvent("GetKey", Refreshext);
+        EventCtrl.RemoveEvent(EvtType.GetKey, RefreshText);
+        EventCtrl.RemoveEvent(EvtType.GetKey, Refreshext);
     }
 
     public override void Show(bool isShow)
@@ -132,12 +132,12 @@ public class LoginCtrl : UIBase
         // Hiding the keyboard first empties its buffer, and swapping the "GetKey" handler keeps
         // account and password input apart.
         MainUI.Instance.Keyboard.Show(false);
-        EventCtrl.RemoveEvent("GetKey", instance.RefreshText);
-        RegisterEvent("GetKey", Refreshext);
+        EventCtrl.RemoveEvent(EvtType.GetKey, instance.RefreshText);
+        RegisterEvent(EvtType.GetKey, Refreshext);
         ipf = InputField.GetComponent<InputField>();
         MainUI.Instance.Keyboard.Show(true);
         // Reseeds the keyboard with the stored password so editing continues from it.
-        SendEvent("CurInput",PasswordText);
+        SendEvent(EvtType.CurInput, PasswordText);
     }
    
  
@@ -146,11 +146,11 @@ public class LoginCtrl : UIBase
         bgTip.text = string.Empty;
         MainUI.Instance.Keyboard.Show(false);
         // Removes the password handler so typing only updates the account.
-        EventCtrl.RemoveEvent("GetKey", instance.Refreshext);
-        RegisterEvent("GetKey", RefreshText);
+        EventCtrl.RemoveEvent(EvtType.GetKey, instance.Refreshext);
+        RegisterEvent(EvtType.GetKey, RefreshText);
       
         MainUI.Instance.Keyboard.Show(true);
-        SendEvent("CurInput", AccountText);
+        SendEvent(EvtType.CurInput, AccountText);
     }
 
     public  void RefreshText(object obj)

@@ -42,11 +42,11 @@ public class UIPool
         //挂载父类
         if (index == 1)
         {
-            uiRoot = GameObject.Find("/Main/Player1/Canvas").transform;
+            uiRoot = GameObject.Find(UIPath.UIRootPlayer1).transform;
         }
         else if (index == 2)
         {
-            uiRoot = GameObject.Find("/Main/Player2/Canvas").transform;
+            uiRoot = GameObject.Find(UIPath.UIRootPlayer2).transform;
         }
         uiPanel.transform.parent = uiRoot;
         RectTransform rect = uiPanel.GetComponent<RectTransform>();

@@ -520,7 +520,7 @@ namespace Torrodex
             
 			string passWord = PaasWord.Md5Sum();
             
-			string url = "http://app.vrlessons.example/index.php/Api/User/phone_login?" + "phone="+System.Uri.EscapeDataString(Account)+"&password="+passWord;
+			string url = MainUrl + "index.php/Api/User/phone_login?phone="+System.Uri.EscapeDataString(Account)+"&password="+passWord;
             
 			WWW www = new WWW(url);
             
