@@ -61,7 +61,7 @@ public class CourseInfo : UIBase
     /// </summary>
     void BtnTSure_OnClick()
     {
-        MainUI.Instance.ReT();
+        MainUI.Instance.RefreshTeacher();
         tips.gameObject.SetActive(false);
     }
 
@@ -236,7 +236,7 @@ public class CourseInfo : UIBase
         {
             //刷新
             Player.instance.ReshMyVideoList(); 
-            MainUI.Instance.RefreshVIideo();
+            MainUI.Instance.RefreshVideo();
             this.Show(false);
         }
         else

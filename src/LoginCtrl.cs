@@ -62,7 +62,7 @@ public class LoginCtrl : UIBase
         Account.OnClick -= OnClickShowKeyboard;
         InputField.OnClick -= InputField_OnClick;
         EventCtrl.RemoveEvent(EvtType.GetKey, RefreshText);
-        EventCtrl.RemoveEvent(EvtType.GetKey, Refreshext);
+        EventCtrl.RemoveEvent(EvtType.GetKey, RefreshPassword);
     }
 
     public override void Show(bool isShow)
@@ -133,7 +133,7 @@ public class LoginCtrl : UIBase
         // account and password input apart.
         MainUI.Instance.Keyboard.Show(false);
         EventCtrl.RemoveEvent(EvtType.GetKey, instance.RefreshText);
-        RegisterEvent(EvtType.GetKey, Refreshext);
+        RegisterEvent(EvtType.GetKey, RefreshPassword);
         ipf = InputField.GetComponent<InputField>();
         MainUI.Instance.Keyboard.Show(true);
         // Reseeds the keyboard with the stored password so editing continues from it.
@@ -146,7 +146,7 @@ public class LoginCtrl : UIBase
         bgTip.text = string.Empty;
         MainUI.Instance.Keyboard.Show(false);
         // Removes the password handler so typing only updates the account.
-        EventCtrl.RemoveEvent(EvtType.GetKey, instance.Refreshext);
+        EventCtrl.RemoveEvent(EvtType.GetKey, instance.RefreshPassword);
         RegisterEvent(EvtType.GetKey, RefreshText);
       
         MainUI.Instance.Keyboard.Show(true);
@@ -177,7 +177,7 @@ public class LoginCtrl : UIBase
         }
     }
 
-    public void Refreshext(object obj)
+    public void RefreshPassword(object obj)
     {
         EventData data = (EventData)obj;
         PasswordText = data.GetData<string>();

@@ -324,15 +324,15 @@ public class MainUI : UIBase
                     }
                     if (type == 0)
                         type = 1;
-                    GameObject a = Instantiate(courseItem, CourseGridView);
-                    a.GetComponent<CourseListItem>().currChild = i;
-                    a.GetComponent<CourseListItem>().currentTeacherId = dat.Childs[i].user_id;
-                    a.GetComponent<CourseListItem>().SetVideoData(dat.Childs[i]);
-                    a.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-                    a.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, 0f, 0f);
-                    a.GetComponent<RectTransform>().localRotation = Quaternion.identity;
+                    GameObject course = Instantiate(courseItem, CourseGridView);
+                    course.GetComponent<CourseListItem>().currChild = i;
+                    course.GetComponent<CourseListItem>().currentTeacherId = dat.Childs[i].user_id;
+                    course.GetComponent<CourseListItem>().SetVideoData(dat.Childs[i]);
+                    course.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+                    course.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, 0f, 0f);
+                    course.GetComponent<RectTransform>().localRotation = Quaternion.identity;
                     // Items are recorded on the toggle so that toggle owns them.
-                    toggles[type - 1].GetComponent<SchoolListItem>().CourseListItems.Add(a);
+                    toggles[type - 1].GetComponent<SchoolListItem>().CourseListItems.Add(course);
                 }
                 SetRow(count);
             }
@@ -348,7 +348,7 @@ public class MainUI : UIBase
 
     public void ReloadData()
     {
-        StartCoroutine(HTTPManager.Loaddata(currType));
+        StartCoroutine(HTTPManager.ReloadData(currType));
         Reload.gameObject.SetActive(false);
     }
 
@@ -364,7 +364,7 @@ public class MainUI : UIBase
 		}
     }
 
-    public void RefreshVIideo()
+    public void RefreshVideo()
     {
         StartCoroutine(HTTPManager.MyVideoCollection());
     }
@@ -377,7 +377,7 @@ public class MainUI : UIBase
         StartCoroutine(HTTPManager.VideoCancelCollection());
     }
 
-    public void ReT()
+    public void RefreshTeacher()
     {
         if (MonoSingleton<TransferStation>.instance.teacherId == 0) {
             StartCoroutine(HTTPManager.ReshTeacher(currTeacher));

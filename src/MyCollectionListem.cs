@@ -36,9 +36,9 @@ public class MyCollectionListem : UIBase
         base.OnPostAwake();
         instance = this;
         m_VRInteractiveItem = GetComponent<VRInteractiveItem>();
-        BoxCollider bottom = GetComponent<BoxCollider>();
+        BoxCollider boxCollider = GetComponent<BoxCollider>();
         // The collider is sized to the item so the gaze hits the whole card.
-        bottom.size = new Vector3(309f, 320f, 0f);
+        boxCollider.size = new Vector3(309f, 320f, 0f);
         m_VRInteractiveItem.OnClick += OnClick;
         BtnColltion.OnClick += BtnCollTionOnClick;
     }

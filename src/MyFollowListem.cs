@@ -25,9 +25,9 @@ public class MyFollowListem : UIBase
         base.OnPostAwake();
         instance = this;
         m_VRInteractiveItem = GetComponent<VRInteractiveItem>();
-        BoxCollider bottom = GetComponent<BoxCollider>();
+        BoxCollider boxCollider = GetComponent<BoxCollider>();
         // The collider is sized to the card so the whole card responds to gaze.
-        bottom.size = new Vector3(190f, 280f, 0f);
+        boxCollider.size = new Vector3(190f, 280f, 0f);
         m_VRInteractiveItem.OnClick += OnClick;
     }
 

@@ -8,7 +8,7 @@ public static class StringExtension
     /// Strips one leading UTF-8 byte order mark after unescaping; null or empty input is returned
     /// unchanged.
     /// </summary>
-    public static string UnicodeDencode(this string str)
+    public static string UnicodeDecode(this string str)
     {
         if (String.IsNullOrEmpty(str))
         {

@@ -27,7 +27,7 @@ public class TeacherInfo : UIBase
     public VRInteractiveItem BtnDown;
     public VRInteractiveItem BtnUpper;
 
-    bool isAtttion;
+    bool isAttention;
 
     public RectTransform AllVideo;
     public RectTransform AllVideoGridView;
@@ -94,19 +94,19 @@ public class TeacherInfo : UIBase
         // Following needs a login; otherwise a prompt is shown and nothing changes.
         if (HTTPManager.isLogin)
         {
-            if (isAtttion)
+            if (isAttention)
             {
                 //已经关注过了再次点击 取消关注
                 StartCoroutine(HTTPManager.CancelFollow());
                 // The icon and flag switch at once without waiting for the request, so they can
                 // disagree with the server if it fails.
-                isAtttion = false;
+                isAttention = false;
                 AttImage.sprite = weiguanzhu;
             }
             else
             {
                 StartCoroutine(HTTPManager.Follow());
-                isAtttion = true;
+                isAttention = true;
                 AttImage.sprite = yiguanzhu;
             }
         }
@@ -212,18 +212,18 @@ public class TeacherInfo : UIBase
             if (data.code == 1)
             {
                 AttImage.sprite = yiguanzhu;
-                isAtttion = true;
+                isAttention = true;
             }
             else if (data.code == 0)
             {
                 AttImage.sprite = weiguanzhu;
-                isAtttion = false;
+                isAttention = false;
             }
         }
         else
         {
             AttImage.sprite = weiguanzhu;
-            isAtttion = false;
+            isAttention = false;
         }
     }
 

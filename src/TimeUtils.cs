@@ -52,7 +52,7 @@ public class TimeUtils
     /// </summary>
     /// <param name="date"></param>
     /// <returns></returns>
-    public static DateTime CoverDataToDataTime(int date)
+    public static DateTime ConvertDateToDateTime(int date)
     {
         int year = date / 10000;
         int month = (date / 100) % 100;

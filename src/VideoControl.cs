@@ -99,26 +99,26 @@ public class VideoControl : UIBase
 	}
 
     /// <summary>
-    /// stytle 0 is flat, 1 is full surround and -1 is live. Any other value keeps the previous
+    /// style 0 is flat, 1 is full surround and -1 is live. Any other value keeps the previous
     /// style and target but still loads url.
     /// </summary>
-    public void Play(int stytle, string url, string title)
+    public void Play(int style, string url, string title)
     {
-        if(stytle == 0)
+        if(style == 0)
         {
             playerStyle = PlayerStyle.VR2DView;
             VR2DView.gameObject.SetActive(true);
             mediaPlayerCtrl.m_TargetMaterial = VR2DView.gameObject;
             MainUI.Instance.m_Light.intensity = 0.3f;
         }
-        else if (stytle == 1)
+        else if (style == 1)
         {
             playerStyle = PlayerStyle.VRFullView;
             MainUI.Instance.MainScenes.gameObject.SetActive(false);
             VRFullView.gameObject.SetActive(true);
             mediaPlayerCtrl.m_TargetMaterial = VRFullView.gameObject;
         }
-        else if (stytle == -1)
+        else if (style == -1)
         {
             playerStyle = PlayerStyle.VRLive;
             MainUI.Instance.MainScenes.gameObject.SetActive(false);

@@ -79,15 +79,15 @@ public class UtilityTests
     public void StringsHashAndUnescape()
     {
         Assert.Equal("e10adc3949ba59abbe56e057f20f883e", "123456".Md5Sum());
-        Assert.Equal("{\"s_name\":\"中文\"}", "\uFEFF{\"s_name\":\"\\u4e2d\\u6587\"}".UnicodeDencode());
-        Assert.Equal("ab", "ab".UnicodeDencode());
-        Assert.Null(((string)null).UnicodeDencode());
+        Assert.Equal("{\"s_name\":\"中文\"}", "\uFEFF{\"s_name\":\"\\u4e2d\\u6587\"}".UnicodeDecode());
+        Assert.Equal("ab", "ab".UnicodeDecode());
+        Assert.Null(((string)null).UnicodeDecode());
     }
 
     [Fact]
     public void TimesFormat()
     {
-        DateTime day = TimeUtils.CoverDataToDataTime(20261214);
+        DateTime day = TimeUtils.ConvertDateToDateTime(20261214);
         Assert.Equal(new DateTime(2026, 12, 14), day);
         Assert.Equal("2026-12-14", TimeUtils.DateTimeFormat(day));
         Assert.Equal("12月14日", TimeUtils.DateTimeFormatToMonthAndDay_Chinese(day));

@@ -85,7 +85,7 @@ namespace Torrodex
 			{
 				if (www.error == null)
 				{
-					CollegeList data = JsonMapper.ToObject<CollegeList>(www.text.UnicodeDencode());
+					CollegeList data = JsonMapper.ToObject<CollegeList>(www.text.UnicodeDecode());
 					AppInfos.Remove(type);
 					AppInfos.Add(type, data);
 					MainUI.Instance.ShowCourseList(type);
@@ -108,7 +108,7 @@ namespace Torrodex
 			{
 				if (www.error == null)
 				{
-					JsonData list = JsonMapper.ToObject(www.text.UnicodeDencode());
+					JsonData list = JsonMapper.ToObject(www.text.UnicodeDecode());
 			
 					for (int i = 0; i < list.Count; i++)
 					{
@@ -128,7 +128,7 @@ namespace Torrodex
 			www.Dispose();
 		}
         //获取更新列表数据
-		public static IEnumerator Loaddata(int type)
+		public static IEnumerator ReloadData(int type)
 		{
 			string url = MainUrl + schoolUrl + "u_id=" + u_id + "&type=" + type + "&pindex=1&psize=1000";
 			WWW www = new WWW(url);
@@ -137,7 +137,7 @@ namespace Torrodex
 			{
 				if (www.error == null)
 				{
-					CollegeList data = JsonMapper.ToObject<CollegeList>(www.text.UnicodeDencode());
+					CollegeList data = JsonMapper.ToObject<CollegeList>(www.text.UnicodeDecode());
 					AppInfos.Remove(type);
 					AppInfos.Add(type, data);
 					
@@ -530,7 +530,7 @@ namespace Torrodex
 			{
 				if (www.error == null)
 				{
-					playerInfo = JsonMapper.ToObject<PlayerInfo>(www.text.UnicodeDencode());
+					playerInfo = JsonMapper.ToObject<PlayerInfo>(www.text.UnicodeDecode());
 					if (playerInfo.code == 0)
 					{
 						MainUI.Instance.Message.Show(true);
@@ -597,7 +597,7 @@ namespace Torrodex
 					if (www.error == null)
 					{
 						
-						JsonData list = JsonMapper.ToObject(www.text.UnicodeDencode());
+						JsonData list = JsonMapper.ToObject(www.text.UnicodeDecode());
 						FollowInfo.instance.code = int.Parse(list["code"].ToString());
 					}
 					else
@@ -627,7 +627,7 @@ namespace Torrodex
 					if (www.error == null)
 					{
 
-						JsonData list = JsonMapper.ToObject(www.text.UnicodeDencode());
+						JsonData list = JsonMapper.ToObject(www.text.UnicodeDecode());
 						CancelFollowInfo.instance.code = int.Parse(list["code"].ToString());
 					}
 					else
@@ -656,7 +656,7 @@ namespace Torrodex
 					if (www.error == null)
 					{
 						
-						MyFollowInfo list = JsonMapper.ToObject<MyFollowInfo>(www.text.UnicodeDencode());
+						MyFollowInfo list = JsonMapper.ToObject<MyFollowInfo>(www.text.UnicodeDecode());
 						Player.instance.ReshMyFollowList();
 						Player.instance.ShowMyFollowList(list);
 					}
@@ -680,7 +680,7 @@ namespace Torrodex
 			{
 				if (www.error == null)
 				{
-					Teacherinfo data = JsonMapper.ToObject<Teacherinfo>(www.text.UnicodeDencode());
+					Teacherinfo data = JsonMapper.ToObject<Teacherinfo>(www.text.UnicodeDecode());
 					MainUI.Instance.TeacherIntroUI.SetFollow(data);
 					MainUI.Instance.TeacherIntroUI.ShowVideoList(data);
 					TeacherInfo.instance.SetTeacherResume(data);
@@ -708,7 +708,7 @@ namespace Torrodex
 			{
 				if (www.error == null)
 				{
-					Teacherinfo data = JsonMapper.ToObject<Teacherinfo>(www.text.UnicodeDencode());
+					Teacherinfo data = JsonMapper.ToObject<Teacherinfo>(www.text.UnicodeDecode());
 					HTTPManager.data.Clear();
 					HTTPManager.data.Add(data);
 					CourseVideo.intance.GetData();
@@ -733,7 +733,7 @@ namespace Torrodex
 				{
 					if (www.error == null)
 					{
-						JsonData list = JsonMapper.ToObject(www.text.UnicodeDencode());
+						JsonData list = JsonMapper.ToObject(www.text.UnicodeDecode());
 						Collection.instance.code = int.Parse(list["code"].ToString());
 					}
 					else
@@ -760,7 +760,7 @@ namespace Torrodex
 			{
 				if (www.error == null)
 				{
-					JsonData list = JsonMapper.ToObject(www.text.UnicodeDencode());
+					JsonData list = JsonMapper.ToObject(www.text.UnicodeDecode());
 					CourseInfo.intance.SetTtext(int.Parse(list["code"].ToString()));
 				}
 				else
@@ -783,7 +783,7 @@ namespace Torrodex
 					if (www.error == null)
 					{
 
-						JsonData list = JsonMapper.ToObject(www.text.UnicodeDencode());
+						JsonData list = JsonMapper.ToObject(www.text.UnicodeDecode());
 						CancelCollection.instance.code = int.Parse(list["code"].ToString());
 					}
 					else
@@ -811,7 +811,7 @@ namespace Torrodex
 					if (www.error == null)
 					{
 						
-						MyCollection list = JsonMapper.ToObject<MyCollection>(www.text.UnicodeDencode());
+						MyCollection list = JsonMapper.ToObject<MyCollection>(www.text.UnicodeDecode());
 						Player.instance.ReshMyVideoList();
 						Player.instance.ShowMyVideoList(list);
 						HTTPManager.V_data.Clear();
@@ -835,7 +835,7 @@ namespace Torrodex
 			{
 				if (www.error == null)
 				{
-					PersonalInfo list = JsonMapper.ToObject<PersonalInfo>(www.text.UnicodeDencode());
+					PersonalInfo list = JsonMapper.ToObject<PersonalInfo>(www.text.UnicodeDecode());
 					AppInfo.instance.SetAccountInfo(list);
 					longtime = list.longtime;
 
@@ -860,7 +860,7 @@ namespace Torrodex
 					if (www.error == null)
 					{
 
-						JsonData list = JsonMapper.ToObject(www.text.UnicodeDencode());
+						JsonData list = JsonMapper.ToObject(www.text.UnicodeDecode());
 						CancelCollection.instance.Code = int.Parse(list["code"].ToString());
 					}
 					else
@@ -882,7 +882,7 @@ namespace Torrodex
 			{
 				if (www.error == null)
 				{
-					playerInfo = JsonMapper.ToObject<PlayerInfo>(www.text.UnicodeDencode());
+					playerInfo = JsonMapper.ToObject<PlayerInfo>(www.text.UnicodeDecode());
 					if (playerInfo.type == 0)
 					{
 						Debug.Log("登录过期，退出帐号！");
@@ -929,8 +929,8 @@ namespace Torrodex
 			{
 				if (www.error == null)
 				{
-					Debug.Log(www.text.UnicodeDencode());
-					ExitInfo info = JsonMapper.ToObject<ExitInfo>(www.text.UnicodeDencode());
+					Debug.Log(www.text.UnicodeDecode());
+					ExitInfo info = JsonMapper.ToObject<ExitInfo>(www.text.UnicodeDecode());
 					if (info.code == 0)
 					{
 						MainUI.Instance.Message.Show(true);

@@ -156,12 +156,12 @@ namespace Torrodex
         private void SetAIODeviceForCOOCAA()
         {
             GameObject deviceType = Resources.Load("VRDeviceType/SvrCamera") as GameObject;
-            GameObject _Device = GameObject.Instantiate(deviceType);
-            _Device.name = "SvrCamera";
+            GameObject deviceObject = GameObject.Instantiate(deviceType);
+            deviceObject.name = "SvrCamera";
             // The scene camera is moved under the rig's "Head" child so it follows the rig's head
             // tracking. Reset uses the same child.
-            MainCamera.parent = _Device.transform.FindChild("Head");
-            Reset.head = _Device.transform.FindChild("Head");
+            MainCamera.parent = deviceObject.transform.FindChild("Head");
+            Reset.head = deviceObject.transform.FindChild("Head");
         }
 
         /// <summary>
@@ -170,8 +170,8 @@ namespace Torrodex
         private void SetMobileForGoogle()
         {
             GameObject deviceType = Resources.Load("VRDeviceType/GvrViewerMain") as GameObject;
-            GameObject _Device = GameObject.Instantiate(deviceType);
-            _Device.name = "GvrViewerMain";
+            GameObject deviceObject = GameObject.Instantiate(deviceType);
+            deviceObject.name = "GvrViewerMain";
             Reset.head = MainCamera;
             Resources.UnloadUnusedAssets();
         }
