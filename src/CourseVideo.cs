@@ -75,7 +75,7 @@ public class CourseVideo : UIBase
         MainUI.Instance.SetUIStage(MainUI.UIStage.IntroUI);
         MainUI.Instance.VideoIntroUI.Show(true);
         // Every read uses data[0], so VideoCount must be a valid index into that entry's Childs.
-        CourseInfo.intance.watchNumber.text = string.Format(HTTPManager.data[0].Childs[VideoCount].click_count.ToString());
+        CourseInfo.intance.watchNumber.text = HTTPManager.data[0].Childs[VideoCount].click_count.ToString();
         CourseInfo.intance.SetCollection(HTTPManager.data, VideoCount);
         SetVideoDetail(HTTPManager.data, CourseVideoIcon.sprite);
     }

@@ -79,8 +79,7 @@ public class KeyButton : UIBase
         {
             System.Text.ASCIIEncoding asciiEncoding = new System.Text.ASCIIEncoding();
             byte[] byteArray = new byte[] { (byte)asciiCode };
-            string strCharacter = asciiEncoding.GetString(byteArray);
-            return (strCharacter);
+            return asciiEncoding.GetString(byteArray);
         }
         else
         {

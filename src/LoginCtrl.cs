@@ -49,8 +49,7 @@ public class LoginCtrl : UIBase
         int count = AccountList.childCount;
         for (int i = 0; i < count; i++)
         {
-            LoginText vaule = AccountList.GetChild(i).GetComponent<LoginText>();
-            loginTexts.Add(vaule);
+            loginTexts.Add(AccountList.GetChild(i).GetComponent<LoginText>());
         }
     }
 

@@ -66,7 +66,7 @@ public class MyCollectionListem : UIBase
         MainUI.Instance.VideoIntroUI.Show(true);
         CourseInfo.intance.SetMyCollection();
         SetVideoDetail(HTTPManager.V_data, VideoIcon.sprite);
-        CourseInfo.intance.watchNumber.text = string.Format(HTTPManager.V_data[0].Childs[currentID].click_count.ToString());
+        CourseInfo.intance.watchNumber.text = HTTPManager.V_data[0].Childs[currentID].click_count.ToString();
         HTTPManager.cuid = currentCuid; 
     }
 

@@ -124,7 +124,7 @@ public class Player : UIBase
         {
 
             currentFollow = i;
-            GameObject follow = GameObject.Instantiate(MyFollowListItem, MyFollowGridView) as GameObject;
+            GameObject follow = GameObject.Instantiate(MyFollowListItem, MyFollowGridView);
             follow.GetComponent<MyFollowListem>().SetData(data);
             follow.GetComponent<MyFollowListem>().currentID = data.Childs[i].teacher_id;
             // Scale, position and rotation are reset because instantiating under a world-space
@@ -154,7 +154,7 @@ public class Player : UIBase
         {
 
             currentFollow = i;
-            GameObject video = GameObject.Instantiate(MyVideoListItem, MyVideoGridView) as GameObject;
+            GameObject video = GameObject.Instantiate(MyVideoListItem, MyVideoGridView);
             video.GetComponent<MyCollectionListem>().SetData(data);
             // currentID is the list index here, while the follow list stores the teacher id, so
             // the two item types identify themselves differently.

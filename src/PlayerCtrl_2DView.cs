@@ -169,7 +169,7 @@ public class PlayerCtrl_2DView : UIBase
                         TotalTime.text = VideoControl.Instance.GetVideoTotalTime();
                         // This is a fraction between 0 and 1: position 30000 of duration 120000
                         // gives 0.25. A duration of 0 gives NaN or infinity.
-                        VideoSlider.value = (float)VideoControl.Instance.mediaPlayerCtrl.GetSeekPosition() / (float)VideoControl.Instance.mediaPlayerCtrl.GetDuration();
+                        VideoSlider.value = (float)VideoControl.Instance.mediaPlayerCtrl.GetSeekPosition() / VideoControl.Instance.mediaPlayerCtrl.GetDuration();
                     }
                 }
             }

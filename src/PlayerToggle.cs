@@ -97,8 +97,7 @@ public class PlayerToggle : UIBase
             SetUp.gameObject.SetActive(true);
             // Account name and avatar are copied from the main account display each time the
             // settings panel opens.
-            SetUp setup = SetUp.GetComponent<SetUp>();
-            setup.SetAccount();
+            SetUp.GetComponent<SetUp>().SetAccount();
             MonoSingleton<TransferStation>.instance.isCollection = false;
             MonoSingleton<TransferStation>.instance.isAtt = false;
         }

@@ -233,7 +233,7 @@ public class TeacherInfo : UIBase
         // each item seems to read its position from it.
         for (int i = 0; i < data.Coun; i++)
         {
-            go = GameObject.Instantiate(VideoItem, VideoGridView) as GameObject;
+            go = GameObject.Instantiate(VideoItem, VideoGridView);
                 CourseVideo.intance.VideoCount = i;
                 go.GetComponent<CourseVideo>().SetVideoData(data);
                 go.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);

@@ -57,7 +57,6 @@ public class TimeUtils
         int year = date / 10000;
         int month = (date / 100) % 100;
         int day = date % 100;
-        DateTime t = new DateTime(year, month, day);
-        return t;
+        return new DateTime(year, month, day);
     }
 }

@@ -25,7 +25,7 @@ public class UIPool
         UIBase uiPanel = null;
         if (null != obj)
         {
-            GameObject go = GameObject.Instantiate(obj) as GameObject;
+            GameObject go = GameObject.Instantiate(obj);
             uiPanel = go.GetComponent<UIBase>();
         }
         else

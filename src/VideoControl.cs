@@ -340,7 +340,7 @@ public class VideoControl : UIBase
         // and volume 0.5.
         volBox = index -1;
         volIndex = volBox;
-        volValue = (float)index / (float)num;
+        volValue = (float)index / num;
         mediaPlayerCtrl.SetVolume(volValue);
     }
 
@@ -366,8 +366,7 @@ public class VideoControl : UIBase
         int h = (totalTime / 3600);
         int m = (totalTime - (h * 3600)) / 60;
         int s = totalTime - (h * 3600 + m * 60);
-        string strTotalTime = string.Format("{0:D2}:{1:D2}:{2:D2}", h,m,s);
-        return strTotalTime;
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", h,m,s);
     }
 
     public string GetVideoCurTime()
@@ -376,8 +375,7 @@ public class VideoControl : UIBase
         int h = (totalTime / 3600);
         int m = (totalTime - (h * 3600)) / 60;
         int s = totalTime - (h * 3600 + m * 60);
-        string strTotalTime = string.Format("{0:D2}:{1:D2}:{2:D2}", h, m, s);
-        return strTotalTime;
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", h, m, s);
     }
 
     public string GetSeekTime(int index, int num)
@@ -388,8 +386,7 @@ public class VideoControl : UIBase
         int h = (totalTime / 3600);
         int m = (totalTime - (h * 3600)) / 60;
         int s = totalTime - (h * 3600 + m * 60);
-        string strTotalTime = string.Format("{0:D2}:{1:D2}:{2:D2}", h, m, s);
-        return strTotalTime;
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", h, m, s);
     }
 
     /// <summary>

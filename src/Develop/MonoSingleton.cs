@@ -20,7 +20,7 @@ namespace Develop
                     m_Instance = FindObjectOfType(typeof(T)) as T;
                     if (m_Instance == null)
                     {
-                        m_Instance = new GameObject("Singleton of " + typeof(T).ToString(), typeof(T)).GetComponent<T>() as T;
+                        m_Instance = new GameObject("Singleton of " + typeof(T).ToString(), typeof(T)).GetComponent<T>();
                         m_Instance.Init();
                     }
                 }

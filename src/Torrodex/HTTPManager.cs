@@ -151,9 +151,8 @@ namespace Torrodex
 			www.Dispose();
 		}
 
-		public static IEnumerator LoadImage(string patha, Image targetImage)
+		public static IEnumerator LoadImage(string path, Image targetImage)
 		{
-			string path = patha;
 			string name = string.Empty;
 			if (path.StartsWith("h"))
 			{
@@ -262,8 +261,6 @@ namespace Torrodex
 			targetText.text = "加载中···";
 			isComplete = false;
 			string path = data.thumb ?? string.Empty;
-           
-			int da = data.user_id;
             
 			string name = string.Empty;
 			if (path.StartsWith("h"))
@@ -384,10 +381,9 @@ namespace Torrodex
 				isComplete = true;
 			}
 		}
-		public static IEnumerator LoadImageF(string patha, Image targetImage)
-		{if (patha != null && patha != "0") {
+		public static IEnumerator LoadImageF(string path, Image targetImage)
+		{if (path != null && path != "0") {
 
-				string path = patha;
 				string name = string.Empty;
 				if (path.StartsWith("h"))
 				{
