@@ -1,4 +1,4 @@
-// The start: the host's part of running the app (STANDIN.md "The start"). It loads the scene for the
+// The start: the host's part of running the app. It loads the scene for the
 // device named on the command line, runs frames in real time and feeds the headset's input from
 // typed commands, one a line (see the README). At the end of its input it quits.
 using System;

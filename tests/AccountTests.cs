@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J15 to J18 and J26: sign in, remembered sign-in, the profile page, sign-out, the saved token.</summary>
+/// <summary>Sign in, remembered sign-in, the profile page, sign-out, the saved token.</summary>
 public class AccountTests : SceneTest
 {
     static string Slots { get { return string.Concat(MainUI.Instance.Login.AccountList.Cast<Transform>().Select(t => t.GetComponent<LoginText>().value.text)); } }

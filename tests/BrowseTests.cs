@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J4 to J7: categories, the card grid, the teacher page and its views.</summary>
+/// <summary>Categories, the card grid, the teacher page and its views.</summary>
 public class BrowseTests : SceneTest
 {
     static Color Background(int toggle)

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J2, J3, J19 to J21, J23 and J25: device start-ups, the update, quitting, re-centring, volume keys, the panel stack, gaze feedback.</summary>
+/// <summary>Device start-ups, the update, quitting, re-centring, volume keys, the panel stack, gaze feedback.</summary>
 public class DeviceTests : SceneTest
 {
     static bool OnMain { get { return MainUI.Instance.GetUIStage() == MainUI.UIStage.MainUI && MainUI.Instance.Main.gameObject.activeSelf; } }

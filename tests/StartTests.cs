@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J1: the start on a desktop.</summary>
+/// <summary>The start on a desktop.</summary>
 public class StartTests : SceneTest
 {
     [Fact]

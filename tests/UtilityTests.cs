@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>J22 (event bus) and J24 (utilities): the jobs that need no scene.</summary>
+/// <summary>The event bus and the utilities: what needs no scene.</summary>
 public class UtilityTests
 {
     public class CountCommand : ICommand

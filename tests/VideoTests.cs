@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J8 to J14: follow, the video intro, bookmarks, playing, paying, back from the intro, the live stream.</summary>
+/// <summary>Follow, the video intro, bookmarks, playing, paying, back from the intro, the live stream.</summary>
 public class VideoTests : SceneTest
 {
     static MediaPlayerCtrl Media { get { return VideoControl.Instance.mediaPlayerCtrl; } }

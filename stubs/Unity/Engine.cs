@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: the host's part of the engine. It wakes objects, runs frames
 // (Start before the first Update, coroutines, tweens, destruction at the end of the frame), copies
-// prefabs and sends the application messages. Not Unity's code; written from STANDIN.md.
+// prefabs and sends the application messages. Not Unity's code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
