@@ -92,7 +92,7 @@ public class Player : UIBase
 
     public void OnClickClose()
     {        
-        PlayerToggle.intance.Notselect();
+        PlayerToggle.intance.DeselectAll();
         Show(false);
         MainUI.Instance.ThemeUI.gameObject.SetActive(true);
     }

@@ -111,11 +111,11 @@ public class PlayerToggle : UIBase
     /// Called from outside to clear this toggle and its whole group and hide every panel, e.g. when
     /// the profile screen closes.
     /// </summary>
-    public void Notselect()
+    public void DeselectAll()
     {
         isSelected = false;
         m_VRToggle.NotSelected();
-        m_VRToggle.AllUnEnabled();
+        m_VRToggle.DeselectOthers();
         MyAttentionUI.gameObject.SetActive(false);
         MyCollection.gameObject.SetActive(false);
         MonoSingleton<TransferStation>.instance.isCollection= false;

@@ -34,7 +34,7 @@ public class SetUp : UIBase
     private void ExitLoginBtn_OnClick()
     {
         //擦除帐号
-        PlayerToggle.intance.Notselect();
+        PlayerToggle.intance.DeselectAll();
         HTTPManager.isLogin = false;
         // DeleteAll removes every saved preference, not only the login keys, which also stops
         // PlayerSave from restoring the login.

@@ -135,7 +135,7 @@ public class VRToggle : UIBase
         band.enabled = false;
     }
 
-    public void AllUnEnabled()
+    public void DeselectOthers()
     {
         foreach (var item in toggles)
         {
